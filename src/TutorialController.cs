@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// The trigger handler does nothing.
+/// </summary>
+public class TutorialController : MonoBehaviour
+{
+    private void OnTriggerEnter()
+    {
+    }
+}
