@@ -179,7 +179,7 @@ public class EnterTrafficCar : MonoBehaviour
 			DisableApniPhysics ();
 			CarDerby2017.ManagerOperations.instance.player.transform.position = inOutPostion.position;
 			CarDerby2017.ManagerOperations.instance.player.transform.rotation = Quaternion.Euler(0f, inOutPostion.eulerAngles.y, inOutPostion.eulerAngles.z);
-			CarDerby2017.ManagerOperations.instance.HUD.EnableTrafficCarControls (true);
+			CarDerby2017.ManagerOperations.instance.HUD.EnableTrafficCarControls (false);
 			CarDerby2017.ManagerOperations.instance.currentPlayerTrafficCar = null;
 			inCar = false;
 		}
@@ -220,5 +220,10 @@ public class EnterTrafficCar : MonoBehaviour
 	}
 
 	void DisableApniPhysics () {
+		if (isTrafficVehicle) {
+			m_TSimpleCar.enabled = true;
+			m_TSNavigation.enabled = true;
+			m_TSTrafficAI.enabled = true;
+		}
 	}
 }

@@ -229,6 +229,7 @@ public class HUD_GS : MonoBehaviour {
 	}
 
 	public void DeactivateAllButtons() {
+		foreach(GS_PickItemButton b in pickItemButtons) b.gameObject.SetActive(false);
 	}
 
 	public void onClickPauseButton () {

@@ -28,5 +28,6 @@ public class HouseJobsTrigger : MonoBehaviour {
 	{
 		FadeInFadeOut.instance.FadeOut();
 		yield return new WaitForSeconds(2.0f);
+		HUD.StartWifeConversation();
 	}
 }

@@ -1,8 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// Holds no logic of its own.
+/// Tells the scene's RingsManager when the player passes through this ring.
 /// </summary>
 public class RingsControl : MonoBehaviour
 {
+	void OnTriggerEnter(Collider other) {
+		if(other.CompareTag("Player")) FindObjectOfType<RingsManager>().NextRing(gameObject.GetInstanceID());
+	}
 }

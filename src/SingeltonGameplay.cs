@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Keeps one instance per type; the getter finds or creates one lazily.
 /// </summary>
-public class SingeltonGameplay<T>: MonoBehaviour where T : Component
+public class SingeltonBase<T>: MonoBehaviour where T : Component
 {
     private static T _instance;
 

@@ -132,10 +132,13 @@ public class WheelControllerGenericNew : MonoBehaviour
 
 	public void removePhysics ()
 	{
+		GetComponent<Rigidbody>().velocity = Vector3.zero;
+		GetComponent<Rigidbody>().isKinematic = true;
 	}
 
 	public void addPhysics ()
     {
+		GetComponent<Rigidbody>().isKinematic = false;
 	}
 	#endregion
 

@@ -1,0 +1,8 @@
+namespace CarDerby2017
+{
+    [System.Serializable]
+    public class VehicleStats
+    {
+        public int price;
+    }
+}

@@ -1,0 +1,1 @@
+public enum HUDDisplayType { none, AddToCart, GetToCounter, GetBilled }
