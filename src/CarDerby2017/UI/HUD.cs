@@ -88,8 +88,8 @@ namespace CarDerby2017.UI
             if (UserPrefs.totalCoins >= price)
             {
                 UserPrefs.totalCoins -= price;
-                UserPrefs.Save();
                 carForSale.VehiclePurchaseSuccessful();
+                UserPrefs.Save();
                 buyPopup.SetActive(false);
             }
             else
