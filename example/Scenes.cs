@@ -169,7 +169,6 @@ public static class Scenes
         hud.stopSprite = Named(new Sprite(), "StopSprite");
         hud.sitButtonImage.sprite = hud.stopSprite;
         hud.enterTrafficCarButton = Btn("EnterTrafficCarButton", h, null, false).gameObject;
-        hud.exitTrafficCarButton = Btn("ExitTrafficCarButton", h, null, false).gameObject;
         hud.buyPopup = Go("BuyPopup", 0, 0, 0, h, false);
         hud.buyPriceText = Txt("BuyPrice", hud.buyPopup);
         hud.buyMessageText = Txt("BuyMessage", hud.buyPopup);
@@ -177,6 +176,8 @@ public static class Scenes
         GameObject joystick = Go("Joystick");
         GameObject controls = Go("CarControls", 0, 0, 0, null, false);
         Add<HUDMenuEventListner>(controls);
+        // The exit button is one of the driving controls, so it goes when the walking controls come back.
+        hud.exitTrafficCarButton = Btn("ExitTrafficCarButton", controls, null, false).gameObject;
         ManagerOperations mo = Add<ManagerOperations>(Go("ManagerOperations"));
         mo.player = player; mo.HUD = hud; mo.joystick = joystick; mo.carControls = controls;
 
