@@ -64,6 +64,7 @@ public static class Program
     static void Click(string[] a)
     {
         GameObject g = Need(a[1]);
+        if (!g.activeInHierarchy) { Console.WriteLine("not active: " + a[1]); return; }
         string[] args = a.Skip(3).ToArray();
         Exception bad = null;
         foreach (Component c in Comps(g))

@@ -137,7 +137,7 @@ public class HouseHudScript : MonoBehaviour {
 			DaughterDialogueOn.gameObject.SetActive(true);
 		else
 			WifeDialogueOn.gameObject.SetActive(true);
-		DialogueNextButton.GetComponentInChildren<Text>().text = "Accept";
+		DialogueNextButton.GetComponentInChildren<Text>(true).text = "Accept";
 		// Declining is only offered once the arrival has been shown, so the very first task must
 		// be accepted.
 		RejectButton.gameObject.SetActive(UserPrefs.arrivalShown);

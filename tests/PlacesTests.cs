@@ -249,22 +249,27 @@ public class PlacesTests : GameTest
 	}
 
 	[Fact]
-	public void Home_Decline_NoTask_RoundRobinWraps4To0()
+	public void Home_Decline_NoTask_NextOfferInSameVisit()
 	{
-		Offer(4, true);
+		Offer(1, true);
 		Assert.True(Active("ExitTrigger"));
-		Assert.Equal(ConstantTexts.Home_TaskAssign[4], Text("DialogueText"));
+		Assert.Equal(ConstantTexts.Home_TaskAssign[1], Text("DialogueText"));
 		Assert.True(Active("RejectButton"));
 		Home.OnClickWifeRejectButton();
-		Assert.Equal(ConstantTexts.Home_PlayerRejectReply[4], Text("DialogueText"));
-		Assert.Contains("GameAnalytics design event: DeclineButtonPress:TaskHome_FamilyToRestaurant", log);
+		Assert.Equal(ConstantTexts.Home_PlayerRejectReply[1], Text("DialogueText"));
+		Assert.Contains("GameAnalytics design event: DeclineButtonPress:TaskHome_WifeToDanceClub", log);
 		Wait(4);
-		Assert.Equal(0, PlayerPrefs.GetInt("RoundRobin"));
+		Assert.Equal(2, PlayerPrefs.GetInt("RoundRobin"));
 		Assert.False(Constants.isTaskAssigned);
 		Assert.Equal(TaskName.None, Constants.currentTask);
 		Assert.True(Active("Wife"));
 		Assert.True(Active("Player"));
 		Assert.True(Active("JobTrigger"));
+		Move("Player", 0, 0, 5);
+		Wait(2);
+		Assert.Equal(ConstantTexts.Home_TaskAssign[2], Text("DialogueText"));
+		Assert.True(Active("NextButton"));
+		Assert.Equal("Accept", Text("NextButtonText"));
 	}
 
 	[Fact]

@@ -156,11 +156,17 @@ public class TownTests : GameTest
 	}
 
 	[Fact]
-	public void RigidbodyImpulse_KeyEAddsUpwardSpeed()
+	public void RigidbodyImpulse_KeyEHopsTheCar()
 	{
 		Board();
+		float start = Pos("PlayerCar").y;
 		Press(KeyCode.E);
 		Assert.Equal(6, Body("PlayerCar").velocity.y, 3);
+		Wait(0.3f);
+		Assert.True(Pos("PlayerCar").y > start + 1);
+		Wait(2);
+		Assert.Equal(start, Pos("PlayerCar").y);
+		Assert.Equal(0, Body("PlayerCar").velocity.y);
 	}
 
 	[Fact]

@@ -41,12 +41,15 @@ namespace EVP
 	public class TireMarksRenderer : MonoBehaviour { }
 	public class TireParticleEmitter : MonoBehaviour { }
 
-	// Each fixed step: throttle adds forward speed (up to maxSpeed), brake/handbrake take it towards 0, steer turns while moving.
+	// Each fixed step: throttle adds forward speed (up to maxSpeed), brake/handbrake take it towards 0, steer turns while moving;
+	// vertical speed is kept, gravity (9.81) pulls the car down while it is above its start height, and it stops there.
 	[RequireComponent(typeof(Rigidbody))]
 	public class VehicleController : MonoBehaviour
 	{
 		public float steerInput, throttleInput, brakeInput, handbrakeInput;
 		public float maxSpeed = 20, acceleration = 8, brakeDeceleration = 16, rollingDeceleration = 1, steerRate = 60;
+		float groundY;
+		void Start() { groundY = transform.position.y; }
 		void FixedUpdate()
 		{
 			var rb = GetComponent<Rigidbody>();
@@ -57,7 +60,11 @@ namespace EVP
 			float brake = Mathf.Clamp01(brakeInput) + Mathf.Clamp01(handbrakeInput);
 			v = Mathf.MoveTowards(v, 0, (brake > 0 ? brake * brakeDeceleration : a == 0 ? rollingDeceleration : 0) * dt);
 			if (Mathf.Abs(v) > 0.1f) transform.Rotate(Vector3.up * (Mathf.Clamp(steerInput, -1, 1) * steerRate * dt * Mathf.Sign(v)));
-			rb.velocity = transform.forward * v;
+			float vy = rb.velocity.y;
+			Vector3 p = transform.position;
+			if (p.y > groundY) vy -= 9.81f * dt;
+			else if (vy < 0) { vy = 0; transform.position = new Vector3(p.x, groundY, p.z); }
+			rb.velocity = transform.forward * v + Vector3.up * vy;
 		}
 	}
 }
