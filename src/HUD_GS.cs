@@ -246,10 +246,10 @@ public class HUD_GS : MonoBehaviour {
 		instance.UpdateCoinText();
 		SoundManager.Instance.Play1ShotPickAThing();
 
-		// When the grocery task is active the scene is not changed here; only the completion
-		// message and a reward of 1200 are set.
+		// When the grocery task is active the scene is not changed here; the completion message
+		// and a reward of 1200 are set, to be shown on the next scene change.
 		if(Constants.isTaskAssigned && Constants.currentTask == TaskName.Home_GroceryStore) {
-			Constants.showLevelCompleteOnSceneChange = false;
+			Constants.showLevelCompleteOnSceneChange = true;
 			Constants.msgLevelComplete = "Groceries you purchased will be delivered to your home.";
 			Constants.rewardLevelComplete = 1200;
 		} else {

@@ -31,7 +31,7 @@ public class SingeltonBase<T>: MonoBehaviour where T : Component
 		{
 			_instance = this as T;
 		}
-		else
+		else if (_instance != this)
 		{
 			// Duplicates destroy their whole GameObject, not just this component.
 			Destroy(gameObject);

@@ -156,6 +156,7 @@ public class PlacesTests : GameTest
 		Assert.Equal("grocery", SceneManager.GetActiveScene().name);
 		Assert.Equal("Groceries you purchased will be delivered to your home.", Constants.msgLevelComplete);
 		Assert.Equal(1200, Constants.rewardLevelComplete);
+		Assert.True(Constants.showLevelCompleteOnSceneChange);
 		Assert.False(Active("GroceryHUD"));
 	}
 

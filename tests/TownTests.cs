@@ -103,6 +103,16 @@ public class TownTests : GameTest
 	[Fact]
 	public void Singleton_FindsSceneOneOrCreatesOne()
 	{
+		// Found by the getter before its own Awake has run, the scene's one stays.
+		GameObject early = new GameObject("EarlyMenus");
+		early.SetActive(false);
+		early.AddComponent<ReadsMenusInAwake>();
+		SubMenusManager menus = early.AddComponent<SubMenusManager>();
+		early.SetActive(true);
+		Host.Frame();
+		Assert.True(menus);
+		Assert.Same(menus, SingeltonBase<SubMenusManager>.Instance);
+
 		Load("main");
 		Assert.Same(Get<SubMenusManager>("SubMenusManager"), SingeltonBase<SubMenusManager>.Instance);
 		Load("rings");
@@ -123,6 +133,9 @@ public class TownTests : GameTest
 		Assert.True(Find("GameManager"));
 		Assert.Same(Get<GameManager>("GameManager"), SingeltonBase<GameManager>.Instance);
 	}
+
+	// Another scene script that reads the singleton in its own Awake, which may run first.
+	class ReadsMenusInAwake : MonoBehaviour { void Awake() => _ = SingeltonBase<SubMenusManager>.Instance; }
 
 	static void AssertRoundView()
 	{
@@ -349,7 +362,8 @@ public class TownTests : GameTest
 		Assert.True(On("Joystick") && On("SitButton"));
 		Assert.False(On("CarControls"));
 		Assert.True(Body("PlayerCar").isKinematic);
-		Assert.Equal(2, log.Count(l => l.EndsWith("Tutorial:EnterCar")));
+		Assert.Single(log, l => l.EndsWith("Tutorial:EnterCar"));
+		Assert.Single(log, l => l.EndsWith("Tutorial:ExitCar"));
 	}
 
 	[Fact]

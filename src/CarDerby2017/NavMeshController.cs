@@ -150,7 +150,8 @@ namespace CarDerby2017
         {
             try
             {
-                agent.SetDestination(posToGiveToAgent);
+                if (!agent.SetDestination(posToGiveToAgent))
+                    throw new System.InvalidOperationException("SetDestination failed");
             }
             catch (System.Exception reason)
             {

@@ -83,7 +83,7 @@ namespace CarDerby2017
                     carControl.ResetVehicleControllerControls();
                     if (UserPrefs.currentLevel == 1)
                     {
-                        SingeltonBase<GAManager>.Instance.LogDesignEvent("Tutorial:EnterCar");
+                        SingeltonBase<GAManager>.Instance.LogDesignEvent("Tutorial:ExitCar");
                     }
                     StartCoroutine(GetOutCat());
                     // Busy blocks this switch and FixedUpdate until GetOutCat sets FreeWalk.
