@@ -76,7 +76,7 @@ namespace CarDerby2017
                     {
                         SingeltonBase<GAManager>.Instance.LogDesignEvent("Tutorial:EnterCar");
                     }
-                    CheckForNearestCarAndEnterit();
+                    CheckForNearestCarAndEnterIt();
                     break;
                 case PersonMode.Drive:
                     carControl.SetPhysicsState(false);
@@ -85,8 +85,8 @@ namespace CarDerby2017
                     {
                         SingeltonBase<GAManager>.Instance.LogDesignEvent("Tutorial:ExitCar");
                     }
-                    StartCoroutine(GetOutCat());
-                    // Busy blocks this switch and FixedUpdate until GetOutCat sets FreeWalk.
+                    StartCoroutine(GetOutCar());
+                    // Busy blocks this switch and FixedUpdate until GetOutCar sets FreeWalk.
                     personMode = PersonMode.Busy;
                     ManagerOperations.instance.HUD.ToggleButtonForSit(personMode);
                     break;
@@ -144,7 +144,7 @@ namespace CarDerby2017
         /// <summary>
         /// This function places the person at the car door and starts entering it, or walks towards the door
         /// </summary>
-        void CheckForNearestCarAndEnterit()
+        void CheckForNearestCarAndEnterIt()
         {
             GetComponent<DoorHelper>().triggerCount = 0;
             transform.position = carControl.beforeDoorOpeningPos.position;
@@ -248,7 +248,7 @@ namespace CarDerby2017
         /// Function that moves enemy out of the car after settign it's parent as null and enabling collider
         /// </summary>
         /// <returns></returns>
-        IEnumerator GetOutCat()
+        IEnumerator GetOutCar()
         {
             // GetInCar turned these off, so they must come back on before the exit animation
             // plays.
@@ -263,7 +263,7 @@ namespace CarDerby2017
 
             Vector3 nextPos = carControl.afterDoorOpeningPos.localPosition;
             Quaternion nextRot = carControl.afterDoorOpeningPos.localRotation;
-            //Lerp out of the cat sit
+            //Lerp out of the car seat
             float t = 0;
             while (t < 1)
             {
