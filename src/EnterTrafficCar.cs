@@ -10,7 +10,7 @@ public class EnterTrafficCar : MonoBehaviour
 	public GameObject player;
 
 	[Header("Transform")]
-	Transform inOutPostion;
+	Transform inOutPosition;
 	Transform trafficDriverOutPosition;
 	public Transform leftDoor;
 	public Transform rightDoor;
@@ -18,7 +18,7 @@ public class EnterTrafficCar : MonoBehaviour
 
 	#region TrafficSystem
 
-	TSSimpleCar m_TSimpleCar;
+	TSSimpleCar m_TSSimpleCar;
 	TSNavigation m_TSNavigation;
 	TSTrafficAI m_TSTrafficAI;
 
@@ -49,17 +49,17 @@ public class EnterTrafficCar : MonoBehaviour
 	{
 		// Child 0 must be the spot where the player stands to get in or out, and child 1 the
 		// driver's exit spot; reordering the children swaps them.
-		inOutPostion = transform.GetChild(0).transform;
-		trafficDriverOutPosition = transform.GetChild(1).transform;
+		inOutPosition = transform.GetChild(0);
+		trafficDriverOutPosition = transform.GetChild(1);
 
 		player = CarDerby2017.ManagerOperations.instance.player.gameObject;
 
-		m_TSimpleCar = GetComponentInParent<TSSimpleCar>();
+		m_TSSimpleCar = GetComponentInParent<TSSimpleCar>();
 		m_TSNavigation = GetComponentInParent<TSNavigation>();
 		m_TSTrafficAI = GetComponentInParent<TSTrafficAI>();
 
 		// The rigidbody is read from the parent car, so its speed is what gates the exit button.
-		rb = m_TSimpleCar.gameObject.GetComponent<Rigidbody>();
+		rb = m_TSSimpleCar.GetComponent<Rigidbody>();
 	}
 
 	void FixedUpdate()
@@ -89,8 +89,8 @@ public class EnterTrafficCar : MonoBehaviour
 		// Move player to stand position
 		if (moveToStandPosition)
 		{
-			player.transform.position = Vector3.MoveTowards(player.transform.position, inOutPostion.position, 1f * Time.deltaTime);
-			if (player.transform.position == inOutPostion.position)
+			player.transform.position = Vector3.MoveTowards(player.transform.position, inOutPosition.position, 1f * Time.deltaTime);
+			if (player.transform.position == inOutPosition.position)
 				moveToStandPosition = false;
 		}
 
@@ -98,8 +98,8 @@ public class EnterTrafficCar : MonoBehaviour
 		{
 			// The left door turns 5 degrees per step until its whole-degree angle reaches the open
 			// angle, so from 0 it stops at 55 after 11 steps.
-			if ((int)leftDoor.transform.localEulerAngles.y < leftDoor_OpenAngle)
-				leftDoor.transform.Rotate (Vector3.up * 5);
+			if ((int)leftDoor.localEulerAngles.y < leftDoor_OpenAngle)
+				leftDoor.Rotate (Vector3.up * 5);
 			else {
 				openLeftDoor = false;
 			}
@@ -109,8 +109,8 @@ public class EnterTrafficCar : MonoBehaviour
 		{
 			// The right door turns 1 degree per step and stops only on an exact whole-degree match
 			// with the target.
-			if ((int)rightDoor.transform.localEulerAngles.y != rightDoor_OpenAngle) {
-				rightDoor.transform.Rotate (-Vector3.up);
+			if ((int)rightDoor.localEulerAngles.y != rightDoor_OpenAngle) {
+				rightDoor.Rotate (-Vector3.up);
 			} else {
 				openRightDoor = false;
 			}
@@ -118,8 +118,8 @@ public class EnterTrafficCar : MonoBehaviour
 
 		if (closeLeftDoor == true)
 		{
-			if ((int)leftDoor.transform.localEulerAngles.y > leftDoor_CloseAngle)
-				leftDoor.transform.Rotate (-Vector3.up * 5);
+			if ((int)leftDoor.localEulerAngles.y > leftDoor_CloseAngle)
+				leftDoor.Rotate (-Vector3.up * 5);
 			else {
 				closeLeftDoor = false;
 			}
@@ -127,8 +127,8 @@ public class EnterTrafficCar : MonoBehaviour
 
 		if (closeRightDoor == true)
 		{
-			if ((int)rightDoor.transform.localEulerAngles.y != rightDoor_CloseAngle) {
-				rightDoor.transform.Rotate (Vector3.up);
+			if ((int)rightDoor.localEulerAngles.y != rightDoor_CloseAngle) {
+				rightDoor.Rotate (Vector3.up);
 			} else {
 				closeRightDoor = false;
 			}
@@ -160,7 +160,7 @@ public class EnterTrafficCar : MonoBehaviour
 	public void GetInCarHandling() {
 		// Boarding needs both a claimed car and the player inside this car's own trigger.
 		if (CarDerby2017.ManagerOperations.instance.currentPlayerTrafficCar && isPlayerInTrigger) {
-			EnableApniPhysics ();
+			DisableTrafficScripts ();
 			CarDerby2017.ManagerOperations.instance.HUD.EnableTrafficCarControls (true);
 			CarDerby2017.ManagerOperations.instance.currentPlayerTrafficCar = this;
 			inCar = true;
@@ -176,9 +176,9 @@ public class EnterTrafficCar : MonoBehaviour
 
 	public void GetOutCarHandling() {
 		if (inCar) {
-			DisableApniPhysics ();
-			CarDerby2017.ManagerOperations.instance.player.transform.position = inOutPostion.position;
-			CarDerby2017.ManagerOperations.instance.player.transform.rotation = Quaternion.Euler(0f, inOutPostion.eulerAngles.y, inOutPostion.eulerAngles.z);
+			EnableTrafficScripts ();
+			CarDerby2017.ManagerOperations.instance.player.transform.position = inOutPosition.position;
+			CarDerby2017.ManagerOperations.instance.player.transform.rotation = Quaternion.Euler(0f, inOutPosition.eulerAngles.y, inOutPosition.eulerAngles.z);
 			CarDerby2017.ManagerOperations.instance.HUD.EnableTrafficCarControls (false);
 			CarDerby2017.ManagerOperations.instance.currentPlayerTrafficCar = null;
 			inCar = false;
@@ -211,17 +211,17 @@ public class EnterTrafficCar : MonoBehaviour
 	/// Only traffic vehicles lose their traffic driving, navigation and AI scripts when the player
 	/// boards.
 	/// </summary>
-	void EnableApniPhysics () {
+	void DisableTrafficScripts () {
 		if (isTrafficVehicle) {
-			m_TSimpleCar.enabled = false;
+			m_TSSimpleCar.enabled = false;
 			m_TSNavigation.enabled = false;
 			m_TSTrafficAI.enabled = false;
 		}
 	}
 
-	void DisableApniPhysics () {
+	void EnableTrafficScripts () {
 		if (isTrafficVehicle) {
-			m_TSimpleCar.enabled = true;
+			m_TSSimpleCar.enabled = true;
 			m_TSNavigation.enabled = true;
 			m_TSTrafficAI.enabled = true;
 		}
