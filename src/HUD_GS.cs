@@ -135,7 +135,7 @@ public class HUD_GS : MonoBehaviour {
 		unclickedPickItemButtons = new List<GS_PickItemButton>();
 
 		for(int i = 0; i < pickItemButtons.Length; i++) {
-			itemIndexesForPlacingInCart[i] = GetARandomIntNotInRange(itemIndexesForPlacingInCart, maxValue);
+			itemIndexesForPlacingInCart[i] = GetARandomIntNotInArray(itemIndexesForPlacingInCart, maxValue);
 		}
 
 		for(int i = 0; i < pickItemButtons.Length; i++) {
@@ -150,18 +150,18 @@ public class HUD_GS : MonoBehaviour {
 	/// Keeps drawing from 0 to maxValue-1 until the value is absent from intArray; with every index
 	/// taken this loops forever.
 	/// </summary>
-	int GetARandomIntNotInRange(int[] intArray, int maxValue) {
-		bool isRandomIsInIntArray = true;
+	int GetARandomIntNotInArray(int[] intArray, int maxValue) {
+		bool isRandomInIntArray = true;
 		int randomValue = 0;
 
-		while(isRandomIsInIntArray) {
+		while(isRandomInIntArray) {
 			randomValue = Random.Range(0, maxValue);
 
-			isRandomIsInIntArray = false;
+			isRandomInIntArray = false;
 
 			for(int i = 0; i < intArray.Length; i++) {
 				if(randomValue == intArray[i]) {
-					isRandomIsInIntArray = true;
+					isRandomInIntArray = true;
 				}
 			}
 		}
