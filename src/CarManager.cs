@@ -17,7 +17,7 @@ public class CarManager : MonoBehaviour {
     }
     public GameObject GetCar(int carIndex, Transform onTransform) {
         // Prefab order must match the unlock array order.
-        GameObject go = Instantiate(carPrefabs[carIndex]) as GameObject;
+        GameObject go = Instantiate(carPrefabs[carIndex]);
         go.transform.position = onTransform.position;
         go.transform.rotation = onTransform.rotation;
         return go;

@@ -72,8 +72,8 @@ public class RingsManager : MonoBehaviour
 				newVehicle = Instantiate(Resources.Load("Vehicles/MultiLevelParkingVehicles/Traffic/Mercedes_Benz"), new Vector3(-48.2f, -10.26f, -0.0281144f), Quaternion.identity) as GameObject;
 			}
 			// The spawn coordinates are overwritten at once by the marker's pose.
-			newVehicle.gameObject.transform.position = trafficCar.transform.position;
-			newVehicle.gameObject.transform.rotation = trafficCar.transform.rotation;
+			newVehicle.transform.position = trafficCar.transform.position;
+			newVehicle.transform.rotation = trafficCar.transform.rotation;
 		}
 	}
 
