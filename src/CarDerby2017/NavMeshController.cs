@@ -20,12 +20,12 @@ namespace CarDerby2017
         /// </summary>
         Transform frontTarget;
         /// <summary>
-        /// This is tthe backward point of the car used to determine which is closest to walk to
+        /// This is the backward point of the car used to determine which is closest to walk to
         /// </summary>
         Transform backTarget;
 
         /// <summary>
-        /// This will contian our co-routine instance. We need it to stop the agent's movement towards the target.
+        /// This will contain our co-routine instance. We need it to stop the agent's movement towards the target.
         /// </summary>
         private System.Collections.IEnumerator coroutine;
 
@@ -56,7 +56,7 @@ namespace CarDerby2017
         }
 
         /// <summary>
-        /// Function to override current assigned target and it's front and back targets
+        /// Function to override current assigned target and its front and back targets
         /// </summary>
         /// <param name="targetTransform"></param>
         /// <param name="frontTargetTransform"></param>
@@ -75,7 +75,7 @@ namespace CarDerby2017
         }
 
         /// <summary>
-        /// Fucntion to stop current assigned target and stop agent's movement
+        /// Function to stop current assigned target and stop agent's movement
         /// </summary>
         public void StopAIMovement()
         {
@@ -92,7 +92,7 @@ namespace CarDerby2017
         }
 
         /// <summary>
-        /// Funciton to actually move the agent towards target
+        /// Function to actually move the agent towards target
         /// </summary>
         /// <returns></returns>
         private System.Collections.IEnumerator MoveTowardsTarget()

@@ -62,7 +62,7 @@ namespace CarDerby2017
         }
 
         /// <summary>
-        /// Function to define what happens if user cliks on sit button.
+        /// Function to define what happens if user clicks on sit button.
         /// </summary>
         public void SitButtonPressed()
         {
@@ -117,7 +117,7 @@ namespace CarDerby2017
         }
 
         /// <summary>
-        /// This function sould be called if a person exits door trigger
+        /// This function should be called if a person exits door trigger
         /// </summary>
         public void ExitingDoorTrigger()
         {
@@ -162,12 +162,12 @@ namespace CarDerby2017
         }
 
         /// <summary>
-        /// Funtion that defines how will enemy enter into the car.
+        /// Function that defines how the person enters the car.
         /// </summary>
         /// <returns></returns>
         IEnumerator GetInCar()
         {
-            //Disable Collider and enable gravity (because to play the walking anim when exiting)
+            //Disable collider and gravity
             DisableColliderAndGravity();
             //Change the camera type to car's follow
             if (cameraController)
@@ -179,7 +179,7 @@ namespace CarDerby2017
             GetComponent<Animator>().SetBool("InCar", true);
             //Open door
             carControl.OpenDoor();
-            //Disable the actual trigger which the persona is colliding with (to be restored later) 
+            //Disable the actual trigger which the person is colliding with (to be restored later) 
             if (carControl.beforeDoorOpeningPos.GetComponent<Collider>())
                 carControl.beforeDoorOpeningPos.GetComponent<Collider>().enabled = false;
             // Parenting makes the person ride with the car and lets the anchor local positions
@@ -224,9 +224,9 @@ namespace CarDerby2017
                 yield return null;
             }
             carControl.CloseDoor();
-            //Delal some time then let the person follow the car to get relative velocity.
+            //Delay some time then let the person follow the car to get relative velocity.
             yield return new WaitForSeconds(0.3f);
-            //Finally set the control type to PersonInCar
+            //Finally set the person mode to Drive
             personMode = PersonMode.Drive;
             //Change the camera to track the car
             if (cameraController)
@@ -235,7 +235,7 @@ namespace CarDerby2017
                 cameraController.targetToFollow = carControl.transform;
                 cameraController.ChangeCameraType(CameraType.FollowCar, carControl.transform);
             }
-            //Enable joystick and update UI
+            //Switch to the car controls and update UI
             ManagerOperations.instance.SwitchInputMethod(true);
             ManagerOperations.instance.HUD.ToggleButtonForSit(personMode);
             //Disable skinned mesh to reduce number of verts per car.
@@ -245,7 +245,7 @@ namespace CarDerby2017
         }
 
         /// <summary>
-        /// Function that moves enemy out of the car after settign it's parent as null and enabling collider
+        /// Function that moves the person out of the car after setting its parent as null and enabling collider
         /// </summary>
         /// <returns></returns>
         IEnumerator GetOutCar()
@@ -309,7 +309,7 @@ namespace CarDerby2017
             {
                 cameraController.ChangeCameraType(CameraType.FollowPerson, transform);
             }
-            //Disable input and update UI
+            //Switch back to the joystick and update UI
             ManagerOperations.instance.SwitchInputMethod(false);
             ManagerOperations.instance.HUD.ToggleButtonForSit(personMode);
         }
@@ -345,7 +345,7 @@ namespace CarDerby2017
                     }
                     if (UserPrefs.accelerometerFactor == 2)
                     {
-                        // For Tilt controller, Ckeck from keyboard and make necessary changes.
+                        // For Tilt controller, check the keyboard and make necessary changes.
                         if (Input.GetKey(KeyCode.D) || HUDMenuEventListner.isRight)
                         {
                             inputH = Mathf.MoveTowards(inputH, 1, Time.fixedDeltaTime);

@@ -9,9 +9,6 @@ namespace CarDerby2017
     [System.Serializable]
     public class LevelProgression
     {
-        /// <summary>
-        /// One entry per level, where entry index = currentLevel - 1.
-        /// </summary>
         public float playerCarHealth;
         public float enemyCarHealth;
         public int totalNumOfCars;
@@ -23,6 +20,9 @@ namespace CarDerby2017
 
 	public class ProgressionManager : MonoBehaviour 
 	{
+		/// <summary>
+		/// One entry per level, where entry index = currentLevel - 1.
+		/// </summary>
 		public LevelProgression[] levelProgression;
 		
 		//if ram is less than 1900MB, we use the values for low end devices

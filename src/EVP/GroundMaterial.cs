@@ -22,13 +22,13 @@ namespace EVP
     // Ground Surfaces Manager 
     public class GroundMaterialManager : MonoBehaviour
     {
+        public GroundMaterial[] groundMaterials = new GroundMaterial[0];
+
+        // Get Ground Material: Given a unity physic material, we get the GroundMaterial instance from the array
         /// <summary>
         /// A linear search where the first match wins, so later entries with the same physic
         /// material are never returned. It returns null when nothing matches.
         /// </summary>
-        public GroundMaterial[] groundMaterials = new GroundMaterial[0];
-
-        // Get Ground Material: Given a unity physic material, we get the GroundMaterial instance from the array
         public GroundMaterial GetGroundMaterial(PhysicMaterial physicMaterial)
         {
             for (int i = 0, il = groundMaterials.Length; i < il; i++)
