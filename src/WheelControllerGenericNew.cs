@@ -70,7 +70,7 @@ public class WheelControllerGenericNew : MonoBehaviour
 
 	#endregion
 
-	#region OnCollisionEnter
+	#region Level outcome
 
 	public void levelOutofTime (float time)
 	{
